@@ -2,9 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// These names are shared by the objects that look each other up by name. Renaming one changes
-/// which object a name lookup finds. The fields are mutable statics, not constants.
+/// which object a name lookup finds. The label fields are mutable statics, not constants; the
+/// scene indices are constants, since MasterCore's switch uses them as case labels.
 /// </summary>
 public static class DefineValues {
+
+  public const int sceneIndexTitle = 1;
+  public const int sceneIndexZone = 3;
+  public const int sceneIndexBattle = 4;
 
   public static string labelMasterObject = "obj_master";
   public static string labelInputObject = "obj_input";

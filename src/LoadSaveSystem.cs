@@ -18,7 +18,7 @@ public class LoadSaveSystem : MonoBehaviour {
   private void Start() {
     // Application.dataPath is read here because Unity APIs cannot be called from field
     // initialisers.
-    configFileFullPath = Application.dataPath + "\\" + configFileName;
+    configFileFullPath = Application.dataPath + "/" + configFileName;
     startUpResolution();
   }
 

@@ -1,0 +1,107 @@
+// Stands in for the Unity player: builds the objects that the editor's scenes and prefabs would
+// hold (blank placeholders for art), runs the frames on the engine stand-in and takes typed
+// commands. Not Unity's own code.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Player {
+  public static GameObject master, input, fade, chart;
+
+  public static void Main( string[] args ) {
+    Boot( args.Length > 0 ? int.Parse( args[ 0 ] ) : 0 );
+    string line;
+    while ( !Engine.quit && ( line = Console.ReadLine() ) != null )
+      Run( line );
+  }
+
+  public static void Boot( int scene ) {
+    Engine.Reset();
+    Application.dataPath = Directory.CreateDirectory( "Data" ).FullName;
+    input = Prefab( "input" );
+    input.AddComponent<InputManager>();
+    fade = Prefab( "fade" );
+    fade.AddComponent<FadeInFadeOutCore>();
+    chart = Prefab( "chart" );
+    master = Prefab( "master" );
+    master.AddComponent<MasterCore>().inputObject = input;
+    master.AddComponent<MasterProgress>();
+    master.AddComponent<MasterFadeInFadeOut>().FadeInFadeOut = fade;
+    Resources.assets[ "zone/zonetest_a" ] = Prefab( "zonetest_a" );
+    Resources.assets[ "character/charactertest_a" ] = Prefab( "charactertest_a" );
+
+    Engine.AddScene( "init", () => Scene<InitCore>( "obj_main" ) );
+    Engine.AddScene( "title", () => Scene<TitleCore>( "obj_main" ) );
+    Engine.AddScene( "loadsave", () => Scene<LoadSaveSystem>( "obj_loadsave" ) );
+    Engine.AddScene( "zone", Zone );
+    Engine.AddScene( "battle", () => Scene<BattleCore>( "obj_main" ) );
+    Engine.LoadFirst( scene );
+  }
+
+  static GameObject Prefab( string name ) => Engine.Asset( new GameObject( name ) );
+
+  // Every scene holds a MasterInit beside its own script.
+  static void Scene<T>( string name ) where T : Component, new() {
+    new GameObject( "obj_init" ).AddComponent<MasterInit>().masterObject = master;
+    new GameObject( name ).AddComponent<T>();
+  }
+
+  static void Zone() {
+    Scene<ZoneCore>( "obj_main" );
+    new GameObject( "obj_scenario" );
+    new GameObject( "obj_camera" ).AddComponent<Camera>();
+    GameObject player = new GameObject( "obj_player" );
+    player.AddComponent<ZonePlayer>().chartPlane = chart;
+    player.AddComponent<InputManagetTest>();
+    player.AddComponent<CharacterController>();
+    new GameObject( "pos_0" ).transform.parent = player.transform;
+  }
+
+  public static void Run( string line ) {
+    string[] words = line.Trim().Split( ' ', 2 );
+    string arg = words.Length > 1 ? words[ 1 ].Trim() : "";
+    switch ( words[ 0 ] ) {
+      case "":
+        break;
+      case "wait":
+        for ( int frames = ( int )Math.Round( Number( arg ) / Engine.frameTime ); frames > 0 && !Engine.quit; frames-- )
+          Engine.Step();
+        break;
+      case "click":
+        GUI.clicked = arg;
+        break;
+      case "press":
+      case "release":
+        Input.SetButton( arg, words[ 0 ] == "press" );
+        break;
+      case "axis":
+        string[] axis = arg.Split( ' ' );
+        Input.SetAxis( axis[ 0 ], Number( axis[ 1 ] ) );
+        break;
+      case "enter":
+        Collider trigger = GameObject.Find( arg )?.GetComponent<Collider>();
+        if ( trigger == null )
+          Console.WriteLine( "No trigger collider at " + arg );
+        else
+          foreach ( GameObject o in Object.FindObjectsOfType( typeof( GameObject ) ) )
+            if ( o.GetComponent<CharacterController>() )
+              o.SendMessage( "OnTriggerEnter", trigger, SendMessageOptions.DontRequireReceiver );
+        break;
+      case "look":
+        foreach ( GUI.Item i in GUI.items )
+          Console.WriteLine( $"gui {i.kind} \"{i.text}\" {i.rect} {i.color} rotation {i.rotation:0.##}" );
+        foreach ( GameObject o in Object.FindObjectsOfType( typeof( GameObject ) ) )
+          Console.WriteLine( $"object {Path( o )} at {o.transform.position}" );
+        break;
+      default:
+        Console.WriteLine( "Unknown command: " + line );
+        break;
+    }
+  }
+
+  static float Number( string text ) => float.Parse( text, CultureInfo.InvariantCulture );
+
+  static string Path( GameObject o ) => o.transform.parent == null ? o.name : Path( o.transform.parent.gameObject ) + "/" + o.name;
+}
