@@ -29,7 +29,11 @@ public static class Player {
     master.AddComponent<MasterCore>().inputObject = input;
     master.AddComponent<MasterProgress>();
     master.AddComponent<MasterFadeInFadeOut>().FadeInFadeOut = fade;
-    Resources.assets[ "zone/zonetest_a" ] = Prefab( "zonetest_a" );
+    GameObject zone = Prefab( "zonetest_a" );
+    GameObject camspots = Child( zone, "obj_camspots", Vector3.zero );
+    CamSpot( camspots, "cam_a", new Vector3( 0, 5, -10 ), Vector3.zero );
+    CamSpot( camspots, "cam_b", new Vector3( 10, 5, 0 ), Vector3.zero );
+    Resources.assets[ "zone/zonetest_a" ] = zone;
     Resources.assets[ "character/charactertest_a" ] = Prefab( "charactertest_a" );
 
     Engine.AddScene( "init", () => Scene<InitCore>( "obj_main" ) );
@@ -41,6 +45,22 @@ public static class Player {
   }
 
   static GameObject Prefab( string name ) => Engine.Asset( new GameObject( name ) );
+
+  static GameObject Child( GameObject parent, string name, Vector3 position ) {
+    GameObject child = new GameObject( name );
+    child.transform.position = position;
+    child.transform.parent = parent.transform;
+    return child;
+  }
+
+  // A camera spot: its marker, the pivot the camera faces there, and the trigger that hands it over.
+  static void CamSpot( GameObject camspots, string name, Vector3 marker, Vector3 pivot ) {
+    GameObject spot = Child( camspots, name, Vector3.zero );
+    spot.AddComponent<CameraHolder>();
+    Child( Child( spot, "cam_holder", marker ), "cam_marker", marker );
+    Child( Child( spot, "pivot_holder", pivot ), "pivot_marker", pivot );
+    Child( spot, "trigger", new Vector3( marker.x, 0, marker.z ) ).AddComponent<Collider>();
+  }
 
   // Every scene holds a MasterInit beside its own script.
   static void Scene<T>( string name ) where T : Component, new() {
@@ -56,7 +76,7 @@ public static class Player {
     player.AddComponent<ZonePlayer>().chartPlane = chart;
     player.AddComponent<InputManagetTest>();
     player.AddComponent<CharacterController>();
-    new GameObject( "pos_0" ).transform.parent = player.transform;
+    Child( player, "pos_0", Vector3.zero );
   }
 
   public static void Run( string line ) {

@@ -30,7 +30,8 @@ public class SceneTests {
 
   static GameObject Master => GameObject.Find( "obj_master" );
   static InputManager InputCore => GameObject.Find( "obj_input" ).GetComponent<InputManager>();
-  static GameObject Focus => ( GameObject )typeof( InputManager ).GetField( "focusObject", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( InputCore );
+  static object Field( object o, string name ) => o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( o );
+  static GameObject Focus => ( GameObject )Field( InputCore, "focusObject" );
   static Vector3 PlayerAt => GameObject.Find( "obj_player" ).transform.position;
 
   static void InZone() {
@@ -203,5 +204,33 @@ public class SceneTests {
     Assert.Equal( 0, Steps( "input\\w+", "axis YaxisKb 0", "wait 0.1", "axis YaxisKb 0.3", "axis XaxisKb -0.35", "wait 1" ) );
     Master.SendMessage( "lockInput" );
     Assert.Equal( 0, Steps( "input\\w+", "axis YaxisKb 1", "wait 1" ) );
+  }
+
+  [Fact]
+  public void CameraTriggersHandTheCameraToTheirSpot() {
+    InZone();
+    Transform camera = GameObject.Find( "obj_camera" ).transform;
+    void At( float x, float y, float z ) => Assert.Equal( ( x, y, z ), ( camera.position.x, camera.position.y, camera.position.z ) );
+    void Facing( float x, float y, float z ) {
+      Vector3 forward = camera.TransformDirection( 0, 0, 1 ), expected = new Vector3( x, y, z );
+      expected.Normalize();
+      Assert.True( ( forward - expected ).magnitude < 1e-3f, forward.ToString() );
+    }
+
+    Play( "enter zonetest_a/obj_camspots/cam_a/trigger", "wait 0.1" );
+    At( 0, 5, -10 );
+    Facing( 0, -5, 10 );
+    Play( "axis YaxisKb 1", "wait 1", "axis YaxisKb 0", "wait 0.1" );
+    Assert.InRange( PlayerAt.z, 3.9f, 4.1f );
+    Assert.Equal( 0, PlayerAt.x, 3 );
+
+    Play( "enter zonetest_a/obj_camspots/cam_a/trigger", "wait 0.1" );
+    At( 0, 5, -10 );
+    Play( "enter zonetest_a/obj_camspots/cam_b/trigger", "wait 0.1" );
+    At( 10, 5, 0 );
+    Facing( -10, -5, 0 );
+    Assert.Null( Field( GameObject.Find( "obj_camspots/cam_a" ).GetComponent<CameraHolder>(), "heldCamera" ) );
+    Play( "axis YaxisKb 1", "wait 1" );
+    Assert.InRange( PlayerAt.x, -4.1f, -3.9f );
   }
 }
