@@ -8,7 +8,8 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 public static class Player {
-  public static GameObject master, input, fade, chart;
+  public static GameObject fade;
+  static GameObject master;
 
   public static void Main( string[] args ) {
     Boot( args.Length > 0 ? int.Parse( args[ 0 ] ) : 0 );
@@ -20,11 +21,11 @@ public static class Player {
   public static void Boot( int scene ) {
     Engine.Reset();
     Application.dataPath = Directory.CreateDirectory( "Data" ).FullName;
-    input = Prefab( "input" );
+    GameObject input = Prefab( "input" );
     input.AddComponent<InputManager>();
     fade = Prefab( "fade" );
     fade.AddComponent<FadeInFadeOutCore>();
-    chart = Prefab( "chart" );
+    GameObject chart = Prefab( "chart" );
     master = Prefab( "master" );
     master.AddComponent<MasterCore>().inputObject = input;
     master.AddComponent<MasterProgress>();
@@ -39,7 +40,7 @@ public static class Player {
     Engine.AddScene( "init", () => Scene<InitCore>( "obj_main" ) );
     Engine.AddScene( "title", () => Scene<TitleCore>( "obj_main" ) );
     Engine.AddScene( "loadsave", () => Scene<LoadSaveSystem>( "obj_loadsave" ) );
-    Engine.AddScene( "zone", Zone );
+    Engine.AddScene( "zone", () => Zone( chart ) );
     Engine.AddScene( "battle", () => Scene<BattleCore>( "obj_main" ) );
     Engine.LoadFirst( scene );
   }
@@ -68,7 +69,7 @@ public static class Player {
     new GameObject( name ).AddComponent<T>();
   }
 
-  static void Zone() {
+  static void Zone( GameObject chart ) {
     Scene<ZoneCore>( "obj_main" );
     new GameObject( "obj_scenario" );
     new GameObject( "obj_camera" ).AddComponent<Camera>();
