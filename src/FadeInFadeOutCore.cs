@@ -44,6 +44,7 @@ public class FadeInFadeOutCore : MonoBehaviour {
   public void fadeIn( Dictionary<string, object> _parameters ) {
     cbParameters = _parameters;
     fAlpha = 0;
+    blnIntroDone = false;
     // Must run before ResetValues, which bakes solidColor into the 1x1 texture.
     OverWriteValues( cbParameters );
     ResetValues();
@@ -174,6 +175,8 @@ public class FadeInFadeOutCore : MonoBehaviour {
     Rect r = GameViewHelper.GetRect();
     // The pivot uses integer division, so an odd width rounds the centre down.
     fW = Screen.width; fH = Screen.height; fAngle = 0; pivot = new Vector2( Screen.width / 2, Screen.height / 2 );
+    if ( snap )
+      Destroy( snap );
     snap = new Texture2D( Screen.width, Screen.height, TextureFormat.RGB24, false );
     snap.ReadPixels( new Rect( r.x, r.y, Screen.width, Screen.height ), 0, 0 );
     snap.Apply();

@@ -17,9 +17,9 @@ public class LoadLotaAsset : MonoBehaviour {
 
 	public void LoadAssets(Dictionary<string,object> objParams){
 
-		// Runs its own fade only when neither the master nor this object is fading; otherwise
+		// Runs its own fade only when neither the master (if any) nor this object is fading; otherwise
 		// loads straight away.
-		if(!fadeInOutMaster.FadeInFadeOutExist() && fadeInOutInstance==null){
+		if((!fadeInOutMaster || !fadeInOutMaster.FadeInFadeOutExist()) && fadeInOutInstance==null){
 
 			//start a fadein here if there is a lot of stuff in here to see
 			fadeInOutInstance=Instantiate(fadeInFadeOut,new Vector3(0, 0, 0), Quaternion.identity) as GameObject;

@@ -25,6 +25,8 @@ public class MasterCore : MonoBehaviour {
 				inputCore=inputObj.GetComponent<InputManager>();
 				inputObj.name=DefineValues.labelInputObject;
 				inputCore.StartUp(gameObject);
+			}else{
+				inputCore=inputObj.GetComponent<InputManager>();
 			}
 		}
 	}

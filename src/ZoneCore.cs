@@ -17,7 +17,9 @@ public class ZoneCore : MonoBehaviour {
 		LoadZone("zonetest_a");
 
 		playerObj=GameObject.Find(DefineValues.labelNavPlayerObject);
-		playerObj.SendMessage("StartUp");
+		if(playerObj){
+			playerObj.SendMessage("StartUp");
+		}
 
 		GameObject pm=Instantiate(Resources.Load("character/charactertest_a", typeof(GameObject)))as GameObject;
 		if(playerObj){

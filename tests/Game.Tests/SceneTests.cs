@@ -54,6 +54,13 @@ public class SceneTests {
     Assert.DoesNotContain( "obj_fadeInOut", names );
     Assert.NotNull( Focus.GetComponent<TitleCore>() );
     Assert.Equal( "gui", InputCore.inputType );
+
+    // A master made while the input object lives on takes that input object over.
+    Object.Destroy( Master );
+    Application.LoadLevelAsync( DefineValues.sceneIndexTitle );
+    Play( "wait 0.1" );
+    Master.SendMessage( "setFocus", GameObject.Find( "obj_main" ) );
+    Assert.Equal( GameObject.Find( "obj_main" ), Focus );
   }
 
   [Fact]
@@ -172,6 +179,25 @@ public class SceneTests {
 
     Play( "click START", "wait 0.1" );
     Assert.Equal( "load stuff\ninternal load ready\n", Capture( () => loader.LoadAssets( scope ) ) );
+
+    // With no master in the scene, the loader runs its own fade.
+    Player.Boot( 0 );
+    Object.Destroy( Master );
+    loader = new GameObject( "obj_loader" ).AddComponent<LoadLotaAsset>();
+    loader.fadeInFadeOut = Player.fade;
+    Play( "wait 0.1" );
+    scope[ "scope" ] = loader.gameObject;
+    loader.LoadAssets( scope );
+    Assert.Equal( "load stuff\ninternal load ready\n", Play( "wait 1" ) );
+
+    // An overlay that has faded in and out fades in again.
+    FadeInFadeOutCore overlay = ( ( GameObject )Object.Instantiate( Player.fade ) ).GetComponent<FadeInFadeOutCore>();
+    overlay.fadeIn( scope );
+    Play( "wait 1" );
+    overlay.fadeOut();
+    Assert.Equal( "internal load ready\n", Play( "wait 1" ) );
+    overlay.fadeIn( scope );
+    Assert.Equal( "load stuff\ninternal load ready\n", Play( "wait 1" ) );
   }
 
   [Fact]
