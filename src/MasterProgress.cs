@@ -32,7 +32,7 @@ public class MasterProgress : MonoBehaviour {
 		gameMainChapter=1;
 		gameSubQuests=new Dictionary<string,object>();
 
-		cScene=3;
+		cScene=DefineValues.sceneIndexZone;
 		cZone="zonetest_a";
 		cPosition=new Vector3(0,2,0);
 	}
