@@ -68,11 +68,11 @@ public class ZoneCore : MonoBehaviour {
 		// becomes "zonetest_a", so the camspots path lookup matches.
 		zone.name=zone.name.Substring(0,zone.name.Length-7);
 
-		Camera[] ams=Camera.allCameras;
+		Camera[] cameras=Camera.allCameras;
 		// The last enabled camera with the label name wins; with none, the inspector value stays.
-		foreach(Camera a in ams){
-			if(a.transform.gameObject.name==DefineValues.labelCameraObject){
-				mainCamera=a;
+		foreach(Camera cam in cameras){
+			if(cam.transform.gameObject.name==DefineValues.labelCameraObject){
+				mainCamera=cam;
 			}
 		}
 		cameraHolder=GameObject.Find(zone.name+"/"+DefineValues.labelCamspots);
