@@ -3,7 +3,7 @@ using System.IO;
 
 /// <summary>
 /// Test panel. It shows the desktop and game resolutions, toggles fullscreen, applies preset
-/// resolutions and writes a config file next to the data folder.
+/// resolutions and writes a config file in the data folder.
 /// </summary>
 public class LoadSaveSystem : MonoBehaviour {
   private string configFileName = "config.txt";
